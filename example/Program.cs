@@ -11,6 +11,7 @@ namespace Example
             System.Console.WriteLine("runtime type of an object holding \"hello\": " + type.FullName);
             System.Console.WriteLine("same wrapper as TypeOf<string>.Type: " + type.Equals(TypeOf<string>.Type));
             System.Console.WriteLine("string is object: " + type.Is(Type.Of<object>()));
+            System.Console.WriteLine("object is assignable from string: " + Type.Of<object>().IsAssignableFrom(type));
 
             var grid = Type.Of<double>().MakeArrayType(2);
             System.Console.WriteLine(grid.Name + " has rank " + grid.GetArrayRank() + " and elements of " + grid.ElementType.Name);

@@ -37,6 +37,8 @@ namespace Bridge.Tests
             Assert.False(Type.Of<object>().Is(Type.Of<string>()));
             Assert.True(Type.Of<List<int>>().Is(Type.Of<IEnumerable<int>>()));
             Assert.False(Type.Of<string>().Is(null));
+            Assert.True(Type.Of<object>().IsAssignableFrom(Type.Of<string>()));
+            Assert.False(Type.Of<string>().IsAssignableFrom(Type.Of<object>()));
         }
 
         [Fact]

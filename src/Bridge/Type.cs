@@ -7,6 +7,8 @@ namespace Bridge
     {
         public abstract bool Is(Type other);
 
+        public abstract bool IsAssignableFrom(Type other);
+
         /// <summary>
         /// This uses the runtime type of t, not T, so a string passed as object gives string. t
         /// must not be null, because calling GetType on null throws.
@@ -37,7 +39,7 @@ namespace Bridge
             /// The check runs in reverse through other.Is, so A.IsAssignableFrom(B) has the same
             /// result as B.Is(A).
             /// </summary>
-            public bool IsAssignableFrom(Type other)
+            public override bool IsAssignableFrom(Type other)
             {
                 return other.Is(this);
             }
