@@ -80,6 +80,7 @@ namespace Bridge.Tests
         {
             Assert.IsType<Plain>(Type.Of<Plain>().CreateInstance());
             Assert.Equal(0, Type.Of<int>().CreateInstance());
+            Assert.Throws<MissingMethodException>(() => Type.Of<IDisposable>().CreateInstance());
         }
 
         [Fact]

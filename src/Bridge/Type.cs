@@ -153,7 +153,7 @@ namespace Bridge
             public override object CreateInstance()
             {
                 var type = Type;
-                while (type.IsAbstract) type = type.GetElementType();
+                while (type.IsAbstract && type.HasElementType) type = type.GetElementType();
 
                 return Activator.CreateInstance(type);
             }
